@@ -1,0 +1,15 @@
+using System;
+using UnityEngine;
+
+namespace Example
+{
+	public static class Program
+	{
+		public static void Main()
+		{
+			Session.Start();
+			string line;
+			while (!Host.quit && (line = Console.ReadLine()) != null) Console.Write(Session.Run(line));
+		}
+	}
+}
