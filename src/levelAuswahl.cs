@@ -157,7 +157,7 @@ public class levelAuswahl : MonoBehaviour
 					stars [3 + i * 5].color = starOff;
 					stars [4 + i * 5].color = starOff;
 				} else {
-					stars [0 + i * 5].enabled = true;
+					stars [0 + i * 5].color = starOn;
 					stars [1 + i * 5].color = starOff;
 					stars [2 + i * 5].color = starOff;
 					stars [3 + i * 5].color = starOff;
