@@ -8,6 +8,8 @@ namespace Example
 		public static void Main()
 		{
 			Session.Start();
+			Host.Frame(Session.FrameLength);
+			Host.Frame(Session.FrameLength);
 			string line;
 			while (!Host.quit && (line = Console.ReadLine()) != null) Console.Write(Session.Run(line));
 		}

@@ -19,7 +19,7 @@ namespace Example
 		static int touchCount;
 		static List<GameObject[]> contacts = new List<GameObject[]>();
 
-		/// <summary>Loads scene 0 and runs its first frame.</summary>
+		/// <summary>Loads scene 0: it is built at the end of the first frame and starts in the second.</summary>
 		public static void Start()
 		{
 			Host.sceneBuilder = Scenes.Build;
@@ -27,8 +27,6 @@ namespace Example
 			touchTag = null;
 			contacts.Clear();
 			Application.LoadLevel(0);
-			Host.Frame(FrameLength);
-			Host.Frame(FrameLength);
 		}
 
 		/// <summary>Carries out one command; returns what it prints.</summary>

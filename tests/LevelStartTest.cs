@@ -8,7 +8,7 @@ public class LevelStartTest : GameTest
 	[Fact]
 	public void Level1FromTheSelectionSpawnsItsShapesIntoItsGlass()
 	{
-		Session.Start();
+		StartGame();
 		Run("click Slot1", "wait 7");
 
 		gameMaster game = GameObject.FindWithTag("gameMaster").GetComponent<gameMaster>();
