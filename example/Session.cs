@@ -102,7 +102,7 @@ namespace Example
 			List<GameObject[]> now = new List<GameObject[]>();
 			if (touchTag != null)
 			{
-				GameObject[] shapes = GameObject.FindGameObjectsWithTag(touchTag).Where(s => s.GetComponent<Collider2D>() != null).Take(touchCount).ToArray();
+				GameObject[] shapes = Shapes(touchTag).Take(touchCount).ToArray();
 				for (int i = 1; i < shapes.Length; i++) now.Add(new[] { shapes[i - 1], shapes[i] });
 			}
 			foreach (GameObject[] pair in contacts)
@@ -110,6 +110,12 @@ namespace Example
 			foreach (GameObject[] pair in now)
 				Report(contacts.Any(p => Same(p, pair)) ? "OnCollisionStay2D" : "OnCollisionEnter2D", pair);
 			contacts = now;
+		}
+
+		/// <summary>The shapes in play tagged tag: those that still have a collider.</summary>
+		public static GameObject[] Shapes(string tag)
+		{
+			return GameObject.FindGameObjectsWithTag(tag).Where(g => g.GetComponent<Collider2D>() != null).ToArray();
 		}
 
 		static bool Same(GameObject[] a, GameObject[] b)

@@ -58,15 +58,9 @@ public abstract class GameTest
 		Host.Frame(Session.FrameLength);
 	}
 
-	/// <summary>The shapes in play tagged tag: those that still have a collider.</summary>
-	protected static GameObject[] Shapes(string tag)
-	{
-		return GameObject.FindGameObjectsWithTag(tag).Where(g => g.GetComponent<Collider2D>() != null).ToArray();
-	}
-
 	protected static int InPlay(string tag)
 	{
-		return Shapes(tag).Length;
+		return Session.Shapes(tag).Length;
 	}
 
 	/// <summary>Lets the shapes tagged tag touch in rows of n until none is left.</summary>

@@ -78,7 +78,7 @@ public class LevelTest : GameTest
 		Run("wait 7");
 
 		// Two Kugel_RED and a Kugel_BLACK in a row: only two share a tag, so nothing clears.
-		GameObject[] row = { Shapes("Kugel_RED")[0], Shapes("Kugel_RED")[1], Shapes("Kugel_BLACK")[0] };
+		GameObject[] row = { Session.Shapes("Kugel_RED")[0], Session.Shapes("Kugel_RED")[1], Session.Shapes("Kugel_BLACK")[0] };
 		for (int frame = 0; frame < 30; frame++)
 		{
 			for (int i = 1; i < row.Length; i++)

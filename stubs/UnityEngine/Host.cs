@@ -68,8 +68,7 @@ namespace UnityEngine
 			{
 				int index = pendingScene;
 				pendingScene = -1;
-				foreach (GameObject g in scene.ToArray()) Remove(g);
-				behaviours.Clear();
+				Unload();
 				sceneBuilder(index);
 			}
 			coroutines.RemoveAll(c => c.owner.destroyed);
@@ -78,8 +77,7 @@ namespace UnityEngine
 		/// <summary>Clears the scene and every stand-in's state, as at a fresh start of the game.</summary>
 		public static void Reset()
 		{
-			foreach (GameObject g in scene.ToArray()) Remove(g);
-			behaviours.Clear();
+			Unload();
 			coroutines.Clear();
 			destroys.Clear();
 			keysDown.Clear();
@@ -97,6 +95,13 @@ namespace UnityEngine
 			AudioListener.volume = 1;
 			Social.Active = Social.Offline;
 			PlayGamesPlatform.Reset();
+		}
+
+		/// <summary>Destroys every scene object.</summary>
+		static void Unload()
+		{
+			foreach (GameObject g in scene.ToArray()) Remove(g);
+			behaviours.Clear();
 		}
 
 		static bool Runs(MonoBehaviour b)
