@@ -274,6 +274,7 @@ public class gameMaster : MonoBehaviour {
 			for(int i = 0; i < one.Length; i++){
 				if(one[i] != 0){
 					enthalten = false;
+					counter = 0;
 					for(int j = 0; j < two.Length; j++){
 						if(one[i] == two[j]){
 							// Jumps past the end to stop; the short-circuit below then skips

@@ -78,17 +78,7 @@ public class LevelTest : GameTest
 		Run("wait 7");
 
 		// Two Kugel_RED and a Kugel_BLACK in a row: only two share a tag, so nothing clears.
-		GameObject[] row = { Session.Shapes("Kugel_RED")[0], Session.Shapes("Kugel_RED")[1], Session.Shapes("Kugel_BLACK")[0] };
-		for (int frame = 0; frame < 30; frame++)
-		{
-			for (int i = 1; i < row.Length; i++)
-			{
-				string contact = frame == 0 ? "OnCollisionEnter2D" : "OnCollisionStay2D";
-				row[i - 1].SendMessage(contact, new Collision2D(row[i]));
-				row[i].SendMessage(contact, new Collision2D(row[i - 1]));
-			}
-			Run("wait 0.03");
-		}
+		Touch(Session.Shapes("Kugel_RED")[0], Session.Shapes("Kugel_RED")[1], Session.Shapes("Kugel_BLACK")[0]);
 		Assert.Equal(6, InPlay("Kugel_RED"));
 		Assert.Equal(6, InPlay("Kugel_BLACK"));
 		Assert.DoesNotContain("sound: shoot", output.ToString());
@@ -99,6 +89,29 @@ public class LevelTest : GameTest
 		Assert.Equal(9, Game.kugelListe.Count(k => k != null));
 		Assert.Equal(3, Host.objects.Count(g => g.name == "Explosion(Clone)"));
 		Assert.Contains("sound: shoot", output.ToString());
+
+		// Six shapes in a row, in the reverse of their spawn order: merging hands on every id a
+		// list lacks, so a group of four clears.
+		Load(111);
+		Run("wait 7");
+		Touch(Session.Shapes("Dreieck_RED").Take(6).Reverse().ToArray());
+		Assert.Equal(4, InPlay("Dreieck_RED"));
+	}
+
+	/// <summary>The shapes touch in a row for 30 frames.</summary>
+	static void Touch(params GameObject[] row)
+	{
+		for (int frame = 0; frame < 30; frame++)
+		{
+			for (int i = 1; i < row.Length; i++)
+			{
+				if (!row[i - 1] || !row[i]) continue;
+				string contact = frame == 0 ? "OnCollisionEnter2D" : "OnCollisionStay2D";
+				row[i - 1].SendMessage(contact, new Collision2D(row[i]));
+				row[i].SendMessage(contact, new Collision2D(row[i - 1]));
+			}
+			Run("wait 0.03");
+		}
 	}
 
 	[Fact]
