@@ -59,6 +59,8 @@ public class gameMaster : MonoBehaviour {
 
 	public bool win = false;
 	public bool initialisiert = false;
+	// createKugel coroutines still spawning; initialisiert is set when the last one ends.
+	private int laufendeKugelSpawner = 0;
 	public GameObject explosion;
 	public bool showCanvas = false;
 
@@ -193,6 +195,7 @@ public class gameMaster : MonoBehaviour {
 	public IEnumerator createKugel(int id,int count, bool guiAnzeige){
 		//Wenn wichtig GUI erstellen
 		initialisiert = false;
+		laufendeKugelSpawner += 1;
 			if(kugelIstWichtig[id] && guiAnzeige){
 				for(int j = 0; j < kugelZielAnzahl;j++){
 					initialisiert = false;
@@ -232,7 +235,8 @@ public class gameMaster : MonoBehaviour {
 				
 			}
 
-		initialisiert = true;
+		laufendeKugelSpawner -= 1;
+		initialisiert = laufendeKugelSpawner == 0;
 	}
 
 	public IEnumerator createKugelAddon(){

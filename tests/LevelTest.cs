@@ -68,6 +68,13 @@ public class LevelTest : GameTest
 
 		Run("wait 9");
 		Assert.Equal(2, Enumerable.Range(0, 5).Sum(i => InPlay("Kugel_Addon_" + i)));
+
+		// A later kind with no shapes does not win the level while the important ones still come.
+		Load(221);
+		Game.GetComponent<levelGenerator>().kugelAnzahl = new[] { 6, 0 };
+		Run("wait 7");
+		Assert.Equal(6, InPlay("Fuenfeck"));
+		Assert.False(Game.win);
 	}
 
 	[Fact]
