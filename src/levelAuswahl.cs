@@ -43,7 +43,7 @@ public class levelAuswahl : MonoBehaviour
             myMultiplayer = myGameObject.GetComponent<MultiplayerSystem>();
         }
 
-        myMultiplayer.resetMultiplayer("Multiplayer loaded");
+        if (myMultiplayer != null) myMultiplayer.resetMultiplayer("Multiplayer loaded");
 
 		// The loading canvas covers the screen while pages and sign-in are set up.
 		loadingCanvas.GetComponent <Canvas>().enabled=true; 
@@ -76,7 +76,7 @@ public class levelAuswahl : MonoBehaviour
 	
 	void Update (){
 		if (Input.GetKeyDown (KeyCode.Escape)){
-            if (myMultiplayer.MultiplayerMenu.gameObject.activeSelf)
+            if (myMultiplayer != null && myMultiplayer.MultiplayerMenu.gameObject.activeSelf)
             {
                 myMultiplayer.MultiplayerMenu.gameObject.SetActive(false);
             }else

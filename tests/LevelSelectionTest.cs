@@ -130,6 +130,16 @@ public class LevelSelectionTest : GameTest
 
 		Run("key escape");
 		Assert.True(Host.quit);
+
+		// A scene without a tagged multiplayer object still sets up its page, and back quits.
+		Host.Reset();
+		Session.Start();
+		Host.Frame(Session.FrameLength);
+		Find<MultiplayerSystem>("MultiplayerSystem").gameObject.tag = "Untagged";
+		Host.Frame(Session.FrameLength);
+		Assert.StartsWith("  Slot1: 1 ", Line("Slot1"));
+		Run("key escape");
+		Assert.True(Host.quit);
 	}
 
 	string[] Lines(string start)
