@@ -485,6 +485,8 @@ public class gameMaster : MonoBehaviour {
 	/// </summary>
 	public IEnumerator playFlash(){
 		flashImage.enabled = true;
+		// Back to full alpha first, as the last flash left it faded out.
+		flashImage.CrossFadeAlpha(1,0f,false);
 		flashImage.CrossFadeAlpha(0,0.5f,false);
 		yield return new WaitForSeconds(1.0f);
 		flashImage.enabled = false;

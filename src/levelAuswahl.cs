@@ -124,8 +124,9 @@ public class levelAuswahl : MonoBehaviour
 				// part is dropped.
 				buttonText[i].text=string.Format("{0:D2}:{1:D2}", t.Minutes, t.Seconds);
 				
-				// The captured local copy of level gives each button its own level number;
-				// listeners are added without removal, so revisiting a page stacks extra handlers.
+				// The captured local copy of level gives each button its own level number; the
+				// listener of an earlier page visit is removed first.
+				button[i].onClick.RemoveAllListeners();
 				button[i].onClick.AddListener (() => {startLevel(level);});
 				
 				// Stars by best time: up to 60s five, 120s four, 180s three, 240s two, above that
