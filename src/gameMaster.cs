@@ -142,16 +142,16 @@ public class gameMaster : MonoBehaviour {
 					myMultiplayer.MultiplayerMenu.gameObject.SetActive(false);
 				}else{
 					if(!inGameMenuCanvas.enabled && !win){
-						(inGameMenuCanvas.GetComponent<InGameMenu>()).showInGameMenu();
+						inGameMenuCanvas.GetComponent<InGameMenu>().showInGameMenu();
 					}else{
-						(inGameMenuCanvas.GetComponent<InGameMenu>()).hideInGameMenu();
+						inGameMenuCanvas.GetComponent<InGameMenu>().hideInGameMenu();
 					}
 				}
 			}else{
 				if(!inGameMenuCanvas.enabled && !win){
-					(inGameMenuCanvas.GetComponent<InGameMenu>()).showInGameMenu();
+					inGameMenuCanvas.GetComponent<InGameMenu>().showInGameMenu();
 				}else{
-					(inGameMenuCanvas.GetComponent<InGameMenu>()).hideInGameMenu();
+					inGameMenuCanvas.GetComponent<InGameMenu>().hideInGameMenu();
 				}
 			}
 		}
@@ -468,7 +468,7 @@ public class gameMaster : MonoBehaviour {
 		// FindGameObjectsWithTag returns an empty array when nothing carries the tag, so the loop
 		// does not run.
 		if(GameObject.FindGameObjectsWithTag(tagText) != null){
-			GameObject[] gos = (GameObject[]) GameObject.FindGameObjectsWithTag(tagText);
+			GameObject[] gos = GameObject.FindGameObjectsWithTag(tagText);
 			
 			for(int i = 0; i < gos.Length;i++){
 				if(gos[i] != null){
