@@ -428,8 +428,7 @@ public class gameMaster : MonoBehaviour {
 			
 			int addTimeTotal = 0;
 			for(int j = 1; j <= PlayerPrefs.GetInt("maxLevel", 220); j++){
-				int Idrauslesen = PlayerPrefs.GetInt("timeForLevel" + j,1200);
-				addTimeTotal += Idrauslesen;
+				addTimeTotal += PlayerPrefs.GetInt("timeForLevel" + j,1200);
 			}
 			countTimeInMilSec = addTimeTotal * 1000;
 			Social.ReportScore(countTimeInMilSec, "LEADERBOARD_ID_PLACEHOLDER", (bool success) => {
