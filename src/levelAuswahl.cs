@@ -206,8 +206,8 @@ public class levelAuswahl : MonoBehaviour
 		
 		// The last level on this page; the forward button shows only if more levels exist, e.g.
 		// page 0 with maxLevel 170 gives 16 < 170.
-		int helper = 16 + 16*page;
-		if (helper < maxLevel){
+		int lastLevelOnPage = 16 + 16*page;
+		if (lastLevelOnPage < maxLevel){
 			buttonFor.onClick.RemoveAllListeners();
 			buttonFor.onClick.AddListener (() => {setPage(page+1);});
 		}else{
